@@ -91,11 +91,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public static HostApplicationServices Current { get; } = new HostApplicationServices();
 
         /// <summary>
-        /// The support path is the stand-in's own folder, where its acad.lin lies.
+        /// The support path is the stand-in's own folder, where its acad.lin lies (its first
+        /// place, before any shadow copy).
         /// </summary>
         public string FindFile(string fileName, Database database, FindFileHint hint)
         {
-            string path = Path.Combine(Path.GetDirectoryName(typeof(HostApplicationServices).Assembly.Location), fileName);
+            string folder = Path.GetDirectoryName(new Uri(typeof(HostApplicationServices).Assembly.CodeBase).LocalPath);
+            string path = Path.Combine(folder, fileName);
             if (!File.Exists(path)) throw new Runtime.Exception("eFileNotFound: " + fileName);
             return path;
         }
@@ -181,7 +183,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>
     /// Names are found whatever their case, as in AutoCAD.
     /// </summary>
-    public abstract class SymbolTable : DBObject
+    public abstract class SymbolTable : DBObject, IEnumerable<ObjectId>
     {
         private readonly Dictionary<string, ObjectId> records = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
 
@@ -205,6 +207,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
             ObjectId id = Database.Own(record);
             records.Add(record.Name, id);
             return id;
+        }
+
+        public IEnumerator<ObjectId> GetEnumerator()
+        {
+            return records.Values.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 
