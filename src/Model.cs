@@ -1,5 +1,8 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using FastCAD.ToolKit;
 using PropertyChanged;
 using System;
+using System.Linq;
 
 namespace FastCAD
 {
@@ -74,9 +77,30 @@ namespace FastCAD
         public string Header6 { get; set; }
         public bool AddTabHeader { get; set; }
 
+        /// <summary>
+        /// 从剪切板生成工程量表并放到拾取的基点
+        /// </summary>
         public void Operate()
         {
+            // GEN_TAB must exist before the table is made.
+            StyDef.AddStyle(DwgScale);
+            string[,] data = TabTool.GetTableFromClipboard();
+            if (data.Length == 0) return;
+            if (AddTabHeader)
+            {
+                string[] headers = new[] { Header1, Header2, Header3, Header4, Header5, Header6 }.Where(h => h != null).ToArray();
+                data = TabTool.AddHeaders(data, headers);
+            }
 
+            Database db = HostApplicationServices.WorkingDatabase;
+            ObjectId txtStyleId;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                TextStyleTable tst = (TextStyleTable)tr.GetObject(db.TextStyleTableId, OpenMode.ForRead);
+                txtStyleId = tst["工程量表_TEXT"];
+                tr.Commit();
+            }
+            AddModelSpace.ToModelSpace(TabTool.CreatDBtextsAndTable(data, FontSize_tab, RowHeightScale, txtStyleId));
         }
     }
 }
