@@ -211,18 +211,17 @@ namespace FastCAD
         /// <returns>List of matching data</returns>
         public List<T> Query(Point3d center, double radius)
         {
-            // The circle is widened to its enclosing square, so results can include points up to
-            // radius times sqrt(2) from the center; callers needing a true circle must filter by
-            // distance.
+            // The enclosing square is tested first, then the distance in the XY plane, so only
+            // points at most radius from the center are returned.
             return QueryNode(_root, new BoundingBox(
                 center.X - radius, center.Y - radius,
-                center.X + radius, center.Y + radius));
+                center.X + radius, center.Y + radius), center, radius);
         }
         
         /// <summary>
-        /// Query points within bounding box
+        /// Query points within bounding box and circle
         /// </summary>
-        private List<T> QueryNode(Node node, BoundingBox bbox)
+        private List<T> QueryNode(Node node, BoundingBox bbox, Point3d center, double radius)
         {
             // A new list is built per node and merged upward; an empty tree returns an empty list,
             // never null.
@@ -236,7 +235,8 @@ namespace FastCAD
                 {
                     for (int i = 0; i < node.Points.Count; i++)
                     {
-                        if (bbox.Contains(node.Points[i]))
+                        double dx = node.Points[i].X - center.X, dy = node.Points[i].Y - center.Y;
+                        if (bbox.Contains(node.Points[i]) && dx * dx + dy * dy <= radius * radius)
                         {
                             results.Add(node.Data[i]);
                         }
@@ -246,7 +246,7 @@ namespace FastCAD
                 {
                     foreach (var child in node.Children)
                     {
-                        results.AddRange(QueryNode(child, bbox));
+                        results.AddRange(QueryNode(child, bbox, center, radius));
                     }
                 }
             }

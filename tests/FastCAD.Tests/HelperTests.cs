@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
+using Autodesk.AutoCAD.Geometry;
 using FastCAD.ToolKit;
 using Xunit;
 
@@ -9,6 +11,19 @@ namespace FastCAD.Tests
 {
     public class HelperTests
     {
+        [Fact]
+        public void RTree_QueryGivesThePointsInTheCircleOnly()
+        {
+            RTree<int> tree = new RTree<int>(2);
+            double[,] points = { { 0, 0 }, { 10, 0 }, { 0, -10 }, { 6, 6 }, { -7, -7 }, { 9, 9 }, { -9, 9 }, { 10, -10 }, { 7.1, 7.1 }, { 11, 0 } };
+            for (int i = 0; i < points.GetLength(0); i++)
+            {
+                tree.Insert(new Point3d(points[i, 0], points[i, 1], 5), i);
+            }
+
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, tree.Query(Point3d.Origin, 10).OrderBy(i => i));
+        }
+
         [Fact]
         public void UnionFind_JoinsOnlyWhatIsUnited()
         {
