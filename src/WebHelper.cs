@@ -116,18 +116,23 @@ namespace FastCAD
             try
             {
                 NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
+                NetworkInterface firstUp = null;
                 foreach (var item in interfaces)
                 {
-                    // The first interface that is up wins whatever its type, so the Ethernet test
-                    // does not change the result.
+                    // An Ethernet interface that is up wins; otherwise the first interface that is
+                    // up, whatever its type.
                     if (item.NetworkInterfaceType == NetworkInterfaceType.Ethernet && item.OperationalStatus == OperationalStatus.Up)
                     {
                         return item.GetPhysicalAddress().ToString();
                     }
-                    else if (item.OperationalStatus == OperationalStatus.Up)
+                    else if (item.OperationalStatus == OperationalStatus.Up && firstUp == null)
                     {
-                        return item.GetPhysicalAddress().ToString();
+                        firstUp = item;
                     }
+                }
+                if (firstUp != null)
+                {
+                    return firstUp.GetPhysicalAddress().ToString();
                 }
                 // "Unknown" is sent as the address when no interface is up.
                 return "Unknown";
