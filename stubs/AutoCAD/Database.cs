@@ -280,8 +280,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public enum AnnotativeStates
     {
-        NotApplicable = 0,
-        True = 1,
         False = 2
     }
 
@@ -308,8 +306,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public enum LineWeight
     {
-        ByLineWeightDefault = -3,
-        ByBlock = -2,
         ByLayer = -1
     }
 

@@ -33,17 +33,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public enum TextHorizontalMode
     {
-        TextLeft = 0,
-        TextCenter = 1,
-        TextRight = 2
+        TextLeft = 0
     }
 
     public enum TextVerticalMode
     {
-        TextBase = 0,
-        TextBottom = 1,
-        TextVerticalMid = 2,
-        TextTop = 3
+        TextBase = 0
     }
 
     public class DBText : Entity
@@ -80,13 +75,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum CellAlignment
     {
         TopLeft = 1,
-        TopCenter = 2,
-        TopRight = 3,
-        MiddleLeft = 4,
         MiddleCenter = 5,
-        MiddleRight = 6,
         BottomLeft = 7,
-        BottomCenter = 8,
         BottomRight = 9
     }
 
