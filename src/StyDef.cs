@@ -41,8 +41,8 @@ namespace FastCAD
             public static readonly string BoxFilled = "_BOXFILLED";
             public static readonly string Box = "_BOXBLANK";
             public static readonly string ClosedBlank = "_CLOSEDBLANK";
-            public static readonly string TriangleFilled = "_TRIANGLE_FILLED";
-            public static readonly string Triangle = "_TRIANGLE_OPEN";
+            public static readonly string TriangleFilled = "_DATUMFILLED";
+            public static readonly string Triangle = "_DATUMBLANK";
             public static readonly string Integral = "_INTEGRAL";
             public static readonly string ArchitecturalTick = "_ARCHTICK";
         }

@@ -51,6 +51,12 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             { "DIMBLK", "" }
         };
 
+        private static readonly string[] arrowNames =
+        {
+            "_ARCHTICK", "_BOXBLANK", "_BOXFILLED", "_CLOSED", "_CLOSEDBLANK", "_DATUMBLANK", "_DATUMFILLED", "_DOT", "_DOTBLANK",
+            "_DOTSMALL", "_INTEGRAL", "_NONE", "_OBLIQUE", "_OPEN", "_OPEN30", "_OPEN90", "_ORIGIN", "_ORIGIN2", "_SMALL"
+        };
+
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 
         public static object GetSystemVariable(string name)
@@ -61,7 +67,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
 
         /// <summary>
         /// An arrow name in DIMBLK puts that arrowhead's block into the working drawing; "." is the
-        /// default arrow, which needs no block.
+        /// default arrow, which needs no block. A name that is neither a built-in arrowhead nor a block
+        /// of the drawing is refused.
         /// </summary>
         public static void SetSystemVariable(string name, object value)
         {
@@ -70,7 +77,11 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             {
                 string arrow = (string)value == "." ? "" : (string)value;
                 BlockTable blocks = (BlockTable)HostApplicationServices.WorkingDatabase.BlockTableId.GetObject();
-                if (arrow != "" && !blocks.Has(arrow)) blocks.Add(new BlockTableRecord { Name = arrow });
+                if (arrow != "" && !blocks.Has(arrow))
+                {
+                    if (!arrowNames.Contains(arrow, StringComparer.OrdinalIgnoreCase)) throw new Runtime.Exception("eInvalidInput: " + arrow);
+                    blocks.Add(new BlockTableRecord { Name = arrow });
+                }
                 value = arrow;
             }
             systemVariables[name] = value;

@@ -77,6 +77,8 @@ namespace FastCAD.Tests
             AcadApp.SetSystemVariable("DIMBLK", "_OPEN");
             db.AddDimStyle("A", 1, StyDef.DimArrowBlock.Dot, 1);
             Assert.Equal("_OPEN", AcadApp.GetSystemVariable("DIMBLK"));
+            db.AddDimStyle("T", 1, StyDef.DimArrowBlock.TriangleFilled, 1);
+            Assert.True(db.Get<DimStyleTableRecord>(db.DimStyleTableId, "T").Dimblk1.IsValid);
         }
     }
 }
