@@ -40,14 +40,14 @@ namespace FastCAD
 
             if (result.Count == 0) return new string[0, 0];
 
-            // The column count comes from the first row: a shorter later row throws here, and
-            // extra cells in a longer row are dropped.
+            // The column count comes from the first row: a shorter later row is padded with empty
+            // cells, and extra cells in a longer row are dropped.
             string[,] data = new string[result.Count, result[0].Count];
             for (int i = 0; i < result.Count; i++)
             {
                 for (int j = 0; j < result[0].Count; j++)
                 {
-                    data[i, j] = result[i][j];
+                    data[i, j] = j < result[i].Count ? result[i][j] : string.Empty;
                 }
             }
 
