@@ -140,9 +140,13 @@ namespace FastCAD
             // Empty cells add no width, so an all-empty column gets only the padding added in
             // CreatDBtextsAndTable.
             if (string.IsNullOrEmpty(text)) return 0;
-            // The text is never added to a database; its extents are read from the unsaved object.
-            Extents3d extents = TextToDbtext(text, FontSize, txtStyleId, Point3d.Origin).GeometricExtents;
-            return extents.MaxPoint.X - extents.MinPoint.X;
+            // The text is never added to a database; its extents are read from the unsaved object,
+            // which is then disposed.
+            using (DBText dbtext = TextToDbtext(text, FontSize, txtStyleId, Point3d.Origin))
+            {
+                Extents3d extents = dbtext.GeometricExtents;
+                return extents.MaxPoint.X - extents.MinPoint.X;
+            }
         }
 
         public static List<Entity> CreatDBtextsAndTable(string[,] data, double FontSize, double RowHeightScale, ObjectId txtStyleId)

@@ -160,13 +160,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
     }
 
-    public abstract class DBObject
+    public abstract class DBObject : IDisposable
     {
         public Database Database { get; internal set; }
 
         public ObjectId ObjectId => Database == null ? ObjectId.Null : new ObjectId(this);
 
         public void UpgradeOpen()
+        {
+        }
+
+        public void Dispose()
         {
         }
     }
