@@ -53,7 +53,7 @@ namespace FastCAD
         /// </summary>
         public static ObjectIdCollection AddStyle(double DimScale)
         {
-            string dixShapeFileName = "gbcbig.shx";
+            string bigFontFileName = "gbcbig.shx";
             Database db = HostApplicationServices.WorkingDatabase;
             ObjectIdCollection styidCol = new ObjectIdCollection();
             // The first dimension style is created before any layer or text style, so it cannot
@@ -162,13 +162,13 @@ namespace FastCAD
             // This overload sets only the main font; the big font of an existing style with this
             // name stays as it was.
             db.AddTextStyle("设施轮廓线 NOTE", FangZhengKaiTi);
-            db.AddTextStyle("单位造价表", FangZhengKaiTi,dixShapeFileName);
-            ObjectId unitTextStyle = db.AddTextStyle("工程量表_TEXT", FangZhengXiaoBiaoSong,dixShapeFileName);
+            db.AddTextStyle("单位造价表", FangZhengKaiTi,bigFontFileName);
+            ObjectId unitTextStyle = db.AddTextStyle("工程量表_TEXT", FangZhengXiaoBiaoSong,bigFontFileName);
             // Text height grows with the square root of the scale: a DimScale of 100 gives 2.5 ×
             // 10 = 25.
             unitTextStyle.SetTextStyleProp(2.5* Math.Sqrt(DimScale), 0.8,0, false, false, false, AnnotativeStates.False, false);
-            db.AddTextStyle("HZ", FangZhengKaiTi,dixShapeFileName);
-            db.AddTextStyle("4_层号复合图例文字", FangZhengKaiTi,dixShapeFileName);
+            db.AddTextStyle("HZ", FangZhengKaiTi,bigFontFileName);
+            db.AddTextStyle("4_层号复合图例文字", FangZhengKaiTi,bigFontFileName);
 
             #endregion
 
@@ -219,7 +219,7 @@ namespace FastCAD
         public static ObjectIdCollection AddStyle(double DimScale,double DwgScale)
         {
 
-            string dixShapeFileName = "gbcbig.shx";
+            string bigFontFileName = "gbcbig.shx";
             Database db = HostApplicationServices.WorkingDatabase;
             ObjectIdCollection styidCol = new ObjectIdCollection();
             styidCol.Add(db.AddDimStyle("成都院标注样式", DimScale, DimArrowBlock.Closed, 3));
@@ -320,11 +320,11 @@ namespace FastCAD
             #region 文字样式设置
 
             db.AddTextStyle("设施轮廓线 NOTE", FangZhengKaiTi);
-            db.AddTextStyle("单位造价表", FangZhengKaiTi, dixShapeFileName);
-            ObjectId unitTextStyle = db.AddTextStyle("工程量表_TEXT", FangZhengXiaoBiaoSong, dixShapeFileName);
+            db.AddTextStyle("单位造价表", FangZhengKaiTi, bigFontFileName);
+            ObjectId unitTextStyle = db.AddTextStyle("工程量表_TEXT", FangZhengXiaoBiaoSong, bigFontFileName);
             unitTextStyle.SetTextStyleProp(2.5 * Math.Sqrt(DimScale), 0.8, 0, false, false, false, AnnotativeStates.False, false);
-            db.AddTextStyle("HZ", FangZhengKaiTi, dixShapeFileName);
-            db.AddTextStyle("4_层号复合图例文字", FangZhengKaiTi, dixShapeFileName);
+            db.AddTextStyle("HZ", FangZhengKaiTi, bigFontFileName);
+            db.AddTextStyle("4_层号复合图例文字", FangZhengKaiTi, bigFontFileName);
 
             #endregion
 
