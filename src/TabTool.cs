@@ -34,8 +34,7 @@ namespace FastCAD
                 lStr[i] = lStr[i].Replace("\r", "");
 
 
-                List<string> currentRow = lStr[i].Split('\t').ToList();
-                result.Add(currentRow);
+                result.Add(lStr[i].Split('\t').ToList());
             }
 
             if (result.Count == 0) return new string[0, 0];
@@ -115,7 +114,7 @@ namespace FastCAD
         {
             // With left/base alignment AlignmentPoint is not used for placement; the text stays at
             // its default position.
-            DBText dbtext = new DBText
+            return new DBText
             {
                 HorizontalMode = TextHorizontalMode.TextLeft,
                 VerticalMode = TextVerticalMode.TextBase,
@@ -124,8 +123,6 @@ namespace FastCAD
                 TextStyleId = txtStyleId,
                 TextString = text
             };
-
-            return dbtext;
         }
 
         /// <summary>
@@ -209,16 +206,13 @@ namespace FastCAD
                 // Neighbouring header cells with the same text are merged pairwise, so a run of
                 // three equal headers becomes several overlapping two-cell merges.
                 if (table.Cells[0, i].TextString != table.Cells[0, i - 1].TextString) continue;
-                CellRange mergeCells2 = CellRange.Create(table, 0, i - 1, 0, i);
-                table.MergeCells(mergeCells2);
+                table.MergeCells(CellRange.Create(table, 0, i - 1, 0, i));
             }
 
-            List<Entity> entities = new List<Entity>
+            return new List<Entity>
             {
                 table
             };
-           
-            return entities;
         }
     }
 }
