@@ -40,7 +40,6 @@ namespace FastCAD.ToolKit
         {
             // An odd trailing character is ignored; non-hex characters throw FormatException.
             byte[] bytes = new byte[hexString.Length / 2];
-            string orginString;
 
             for (int i = 0; i < hexString.Length / 2; i++)
             {
@@ -48,10 +47,9 @@ namespace FastCAD.ToolKit
                 bytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2), 16);
 
                 //核心解密代码：与key再次进行异或运算，还原到原来未加密的数值  
-                bytes[i] = (byte)((uint)bytes[i] ^ key);
+                bytes[i] = (byte)(bytes[i] ^ key);
             }
-            orginString = Encoding.Default.GetString(bytes);
-            return orginString;
+            return Encoding.Default.GetString(bytes);
         }
     }
 }
