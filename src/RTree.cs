@@ -261,17 +261,17 @@ namespace FastCAD
         /// <summary>
         /// Grows a box to include one point; a null box starts as a zero-size box at that point.
         /// </summary>
-        private BoundingBox? CalculateBounds(BoundingBox? left, Point3d point)
+        private BoundingBox? CalculateBounds(BoundingBox? bounds, Point3d point)
         {
-            if (left == null)
+            if (bounds == null)
             {
                 return new BoundingBox(point.X, point.Y, point.X, point.Y);
             }
             return new BoundingBox(
-                Math.Min(left.Value.MinX, point.X),
-                Math.Min(left.Value.MinY, point.Y),
-                Math.Max(left.Value.MaxX, point.X),
-                Math.Max(left.Value.MaxY, point.Y));
+                Math.Min(bounds.Value.MinX, point.X),
+                Math.Min(bounds.Value.MinY, point.Y),
+                Math.Max(bounds.Value.MaxX, point.X),
+                Math.Max(bounds.Value.MaxY, point.Y));
         }
         
         /// <summary>
