@@ -78,8 +78,8 @@ namespace FastCAD
             {
                 for (int j = 0; j < FinalColumns; j++)
                 {
-                    // Data rows repeat in groups of five: the 1st and 4th are copied, the 2nd and
-                    // 5th are blanked, and the 3rd and 4th get a label in column 1 below.
+                    // Data rows repeat in groups of five: the 1st, 3rd and 4th are copied, the 2nd
+                    // and 5th are blanked, and the 3rd and 4th get a label in column 1 below.
                     if ((i + 1 )% 5 == 0)
                     {
                         newData[i + headers.GetLength(0), j] = "";
